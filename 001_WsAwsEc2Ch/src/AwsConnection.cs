@@ -26,6 +26,8 @@ namespace WsAwsEc2Ch
 		public AwsConnection(ConnectionProperties connectionProperties)
 		{
 			ConnectionProperties = connectionProperties;
+			// SDK 4 leaves a list null where a reply has no items; the code expects an empty one.
+			AWSConfigs.InitializeCollections = true;
 			// Queries are keyed by lower-cased name, so mixed-case names such as "DiskBytesRead"
 			// are found as "diskbytesread"; a duplicate lower-cased name would make ToDictionary
 			// throw here.
@@ -118,8 +120,8 @@ namespace WsAwsEc2Ch
 								State = d.Ebs.Status.Value,
 								VolumeId = d.Ebs.VolumeId,
 							}).Cast<object>().ToArray(),
-						CpuCores = vm.CpuOptions.CoreCount,	// This is a bit odd, but API doesn't provide actual threads count
-						CpuThreads = vm.CpuOptions.CoreCount * vm.CpuOptions.ThreadsPerCore,
+						CpuCores = vm.CpuOptions.CoreCount ?? 0,	// This is a bit odd, but API doesn't provide actual threads count
+						CpuThreads = (vm.CpuOptions.CoreCount ?? 0) * (vm.CpuOptions.ThreadsPerCore ?? 0),
 					});
 
 				// Cast to object array so the result marshals to COM as a plain array of objects.

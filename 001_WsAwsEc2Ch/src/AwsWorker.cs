@@ -139,12 +139,11 @@ namespace WsAwsEc2Ch
 		/// </summary>
 		public void Stop()
 		{
-			// Cancel first so the worker stops waiting on the queue before it is disposed.
+			// Cancel first so the worker stops waiting on the queue before it is closed.
 			if (workerTask != null)
 				cts.Cancel();
 
 			queriesQueue.CompleteAdding();
-			queriesQueue.Dispose();
 		}
 
 		public AwsConnection GetConnection(string host)

@@ -12,7 +12,7 @@ namespace WsAwsS3Ch
     [ComVisible(true)]
     [Guid("65B5A9E4-BB0F-40FF-9A0C-12C67225C3D9")]
     [InterfaceType(ComInterfaceType.InterfaceIsDual)]
-    interface IRegionInfo
+    public interface IRegionInfo
     {
         string Name { get; }
 

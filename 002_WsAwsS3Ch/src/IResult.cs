@@ -22,7 +22,7 @@ namespace WsAwsS3Ch
         }
 
         /// <summary>
-        /// Time the query took to run, as a long count.
+        /// Milliseconds spent inside the query itself, not time spent waiting in the queue.
         /// </summary>
         long ActualTimeTaken { get; }
     }

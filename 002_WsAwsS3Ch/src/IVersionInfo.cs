@@ -17,6 +17,9 @@ namespace WsAwsS3Ch
 
         bool IsLatest { get; }
 
+        /// <summary>
+        /// True for a delete marker rather than stored content.
+        /// </summary>
         bool IsDeleted { get; }
 
         DateTime Modified { get; }

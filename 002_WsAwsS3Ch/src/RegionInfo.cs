@@ -5,13 +5,6 @@ namespace WsAwsS3Ch
     /// <summary>
     /// COM view of one region as listed by EnumRegions.
     /// </summary>
-    [Guid("33023D06-8931-4406-8412-37DDD35C1062"), InterfaceType(ComInterfaceType.InterfaceIsDual), ComVisible(true)]
-    public interface IRegionInfo
-    {
-        string Name { get; }
-        string Description { get; }
-    }
-
     [Guid("6F3124CE-E781-4DD4-A32C-0EBD260E1498"), ClassInterface(ClassInterfaceType.None), ComVisible(true)]
     public class RegionInfo : IRegionInfo
     {

@@ -22,6 +22,8 @@ namespace WsAwsS3Ch
         public S3Connection(ConnectionProperties conProps)
         {
             ConnectionProperties = conProps;
+            // SDK 4 leaves a list null where a reply has no items; the code expects an empty one.
+            AWSConfigs.InitializeCollections = true;
             // Keys are lower-cased because PostQuery lower-cases the incoming query name before
             // lookup.
             _paramQueriesDictionary = new List<IParamQuery>
@@ -81,7 +83,7 @@ namespace WsAwsS3Ch
                 var result = buckets.Buckets.Select(bucket => new BucketEntry
                     {
                         Name = bucket.BucketName,
-                        CreationDate = bucket.CreationDate
+                        CreationDate = bucket.CreationDate ?? default(DateTime)
                     });
 
                 // Boxed to object[] so COM receives an array of variants.

@@ -171,7 +171,6 @@ namespace WsAwsS3Ch
             }
 
             _queriesQueue?.CompleteAdding();
-            _queriesQueue?.Dispose();
         }
     }
 }

@@ -5,39 +5,6 @@ using System.Runtime.InteropServices;
 
 namespace WsAwsS3Ch
 {
-    /// <summary>
-    /// Interface the monitoring host calls; the DispIds are part of the late-bound contract with
-    /// existing callers.
-    /// </summary>
-    [Guid("8D795E16-D4E5-4082-984E-A9463041364B"), InterfaceType(ComInterfaceType.InterfaceIsDual), ComVisible(true)]
-    public interface IWsS3Ch
-    {
-        [DispId(0x02391D9F)]
-        void AddHost(object connectionProperties);
-
-        [DispId(0x02391DA0)]
-        Array EnumBuckets(string host, int timeout);
-
-        [DispId(0x02391DA1)]
-        string PostQuery(string vmHost, string bucketName, string query, int timeout);
-
-        [DispId(0x02391DA2)]
-        int GetResultsCount();
-
-        [DispId(0x02391DA3)]
-        void ClearResults();
-
-        [DispId(0x02391DA4)]
-        bool IsQueryCompleted(string queryID);
-
-        [DispId(0x02391DA5)]
-        [return: MarshalAs(UnmanagedType.IDispatch)]
-        object GetResult(string queryID);
-
-        [DispId(0x02391DA6)]
-        Array EnumRegions();
-    }
-
     [Guid("8D795E16-D4E5-4082-984E-A9463041364B"), ClassInterface(ClassInterfaceType.None), ComVisible(true)]
     public class WsS3Ch : IWsS3Ch, IDisposable
     {

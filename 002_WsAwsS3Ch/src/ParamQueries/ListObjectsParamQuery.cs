@@ -23,8 +23,8 @@ namespace WsAwsS3Ch.ParamQueries
                 result.Data = objects.S3Objects.Select(o => new ObjectInfo
                     {
                         Key = o.Key,
-                        Size = o.Size,
-                        Modified = o.LastModified,
+                        Size = o.Size ?? 0,
+                        Modified = o.LastModified ?? default(System.DateTime),
                         IsFolder = o.Key.EndsWith(@"/")
                     }).ToArray();
             }

@@ -25,10 +25,10 @@ namespace WsAwsS3Ch.ParamQueries
                     .Select(v => new VersionInfo()
                     {
                         Id = v.VersionId,
-                        IsLatest = v.IsLatest,
-                        IsDeleted = v.IsDeleteMarker,
-                        Modified = v.LastModified,
-                        Size = v.Size
+                        IsLatest = v.IsLatest ?? false,
+                        IsDeleted = v.IsDeleteMarker ?? false,
+                        Modified = v.LastModified ?? default(System.DateTime),
+                        Size = v.Size ?? 0
                     }).ToArray();
             }
         }

@@ -26,7 +26,7 @@ namespace WsAwsS3Ch.ParamQueries
                     {
                         Key = objectKey,
                         IsFolder = objectKey.EndsWith(@"/"),
-                        Modified = response.LastModified,
+                        Modified = response.LastModified ?? default(System.DateTime),
                         Size = response.ContentLength
                     }
                 };
