@@ -120,8 +120,8 @@ namespace WsAwsEc2Ch
 								State = d.Ebs.Status.Value,
 								VolumeId = d.Ebs.VolumeId,
 							}).Cast<object>().ToArray(),
-						CpuCores = vm.CpuOptions.CoreCount ?? 0,	// This is a bit odd, but API doesn't provide actual threads count
-						CpuThreads = (vm.CpuOptions.CoreCount ?? 0) * (vm.CpuOptions.ThreadsPerCore ?? 0),
+						CpuCores = vm.CpuOptions?.CoreCount ?? 0,	// This is a bit odd, but API doesn't provide actual threads count
+						CpuThreads = (vm.CpuOptions?.CoreCount ?? 0) * (vm.CpuOptions?.ThreadsPerCore ?? 0),
 					});
 
 				// Cast to object array so the result marshals to COM as a plain array of objects.
