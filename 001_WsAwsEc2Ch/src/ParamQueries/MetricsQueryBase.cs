@@ -23,8 +23,6 @@ namespace WsAwsEc2Ch.ParamQueries
 
 		protected bool CheckMetrics(string vmName, Result result, ListMetricsResponse allMetrics)
 		{
-			// Only the first metric with this name in the listing is checked for the instance
-			// dimension.
 			var metric = allMetrics.Metrics.FirstOrDefault(m => m.MetricName == MetricName);
 			if (metric == null)
 			{
@@ -34,9 +32,12 @@ namespace WsAwsEc2Ch.ParamQueries
 				return false;
 			}
 
-			// vmName is compared with the InstanceId dimension, so the caller must pass an
-			// instance id, not a tag name.
-			var dimension = metric.Dimensions.FirstOrDefault(d => d.Name == "InstanceId" && d.Value == vmName);
+			// vmName is compared with the InstanceId dimension of every metric with this name, so
+			// the caller must pass an instance id, not a tag name.
+			var dimension = allMetrics.Metrics
+				.Where(m => m.MetricName == MetricName)
+				.SelectMany(m => m.Dimensions)
+				.FirstOrDefault(d => d.Name == "InstanceId" && d.Value == vmName);
 			if (dimension == null)
 			{
 				result.Success = false;
