@@ -2,10 +2,10 @@
 """Fills the stand-in AWS (stubs/moto_server.py) with a small world of known values.
 
 Usage: AWS_ENDPOINT_URL=http://127.0.0.1:PORT python3 stubs/seed.py [REGION]
-- EC2: machines web-1, web-2, db-1 (Name tags) and one without a Name tag. Each machine k
-  (1-based, in that order) has one datapoint a minute ago for every metric in AWS/EC2, made of
-  two samples, 10*k and 10*k+20 (so the average is 10*k+10 and the maximum 10*k+20). The EC2
-  queries look back 11 minutes: seed just before use.
+- EC2: machines web-1, web-2, db-1 (Name tags) and one without a Name tag. Machine k (1-based,
+  in that order) has one datapoint a minute ago for each metric j of METRICS (0-based, in
+  AWS/EC2), made of two samples, 100*j+10*k and 100*j+10*k+20 (so the average is 100*j+10*k+10
+  and the maximum 100*j+10*k+20). The EC2 queries look back 11 minutes: seed just before use.
 - S3: versioned bucket seed-bucket with docs/ (a folder), a.txt (two versions, 5 then 14
   bytes) and b.txt (3 bytes); bucket seed-other with one object, c.txt (4 bytes).
 Prints each machine's id and name.
@@ -41,8 +41,9 @@ for k, name in enumerate(["web-1", "web-2", "db-1", None], start=1):
                            TagSpecifications=tags)["Instances"][0]["InstanceId"]
     cloudwatch.put_metric_data(Namespace="AWS/EC2", MetricData=[
         {"MetricName": metric, "Dimensions": [{"Name": "InstanceId", "Value": vm}],
-         "Timestamp": when, "Unit": unit, "Values": [10 * k, 10 * k + 20], "Counts": [1, 1]}
-        for metric, unit in METRICS.items()])
+         "Timestamp": when, "Unit": unit, "Values": [100 * j + 10 * k, 100 * j + 10 * k + 20],
+         "Counts": [1, 1]}
+        for j, (metric, unit) in enumerate(METRICS.items())])
     print(vm, name or "")
 
 s3.create_bucket(Bucket="seed-bucket")
