@@ -22,7 +22,7 @@ namespace WsAwsS3Ch
         }
 
         /// <summary>
-        /// Milliseconds spent inside the query itself, not time spent waiting in the queue.
+        /// Time the query took to run, as a long count.
         /// </summary>
         long ActualTimeTaken { get; }
     }

@@ -53,8 +53,7 @@ namespace Amazon.CloudWatch
 		public async Task<ListMetricsResponse> ListMetricsAsync(ListMetricsRequest request, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			var form = new List<KeyValuePair<string, string>>();
-			if (request.Namespace != null)
-				Add(form, "Namespace", request.Namespace);
+			Add(form, "Namespace", request.Namespace);
 
 			var reply = await Send("ListMetrics", form, cancellationToken);
 			return new ListMetricsResponse
@@ -82,8 +81,7 @@ namespace Amazon.CloudWatch
 			}
 			for (int i = 0; i < request.Statistics.Count; i++)
 				Add(form, $"Statistics.member.{i + 1}", request.Statistics[i]);
-			if (request.Unit != null)
-				Add(form, "Unit", request.Unit.Value);
+			Add(form, "Unit", request.Unit.Value);
 			Add(form, "Period", request.Period.ToString(CultureInfo.InvariantCulture));
 			Add(form, "StartTime", request.StartTimeUtc.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
 			Add(form, "EndTime", request.EndTimeUtc.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
@@ -118,7 +116,7 @@ namespace Amazon.CloudWatch
 		{
 			form.Insert(0, new KeyValuePair<string, string>("Action", action));
 			form.Insert(1, new KeyValuePair<string, string>("Version", "2010-08-01"));
-			var body = string.Join("&", form.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? "")));
+			var body = string.Join("&", form.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
 
 			var message = new HttpRequestMessage(HttpMethod.Post, endpoint)
 			{

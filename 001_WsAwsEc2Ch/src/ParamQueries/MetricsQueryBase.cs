@@ -32,8 +32,8 @@ namespace WsAwsEc2Ch.ParamQueries
 				return false;
 			}
 
-			// vmName is compared with the InstanceId dimension of every metric with this name, so
-			// the caller must pass an instance id, not a tag name.
+			// vmName is compared with the InstanceId dimension, so the caller must pass an
+			// instance id, not a tag name.
 			var dimension = allMetrics.Metrics
 				.Where(m => m.MetricName == MetricName)
 				.SelectMany(m => m.Dimensions)
