@@ -157,9 +157,11 @@ namespace WsAwsEc2Ch
 
 			try
 			{
-				var cts = new CancellationTokenSource();
-				cts.CancelAfter(TimeSpan.FromSeconds(timeout));
-				return await paramQueriesDictionary[query].Execute(vmName, cts.Token);
+				using (var cts = new CancellationTokenSource())
+				{
+					cts.CancelAfter(TimeSpan.FromSeconds(timeout));
+					return await paramQueriesDictionary[query].Execute(vmName, cts.Token);
+				}
 			}
 			catch (TaskCanceledException)
 			{

@@ -112,10 +112,12 @@ namespace WsAwsS3Ch
 
             try
             {
-                var cts = new CancellationTokenSource();
-                cts.CancelAfter(TimeSpan.FromSeconds(timeout));
-                var result = await _paramQueriesDictionary[query].Execute(bucketName, cts.Token);
-                return result;
+                using (var cts = new CancellationTokenSource())
+                {
+                    cts.CancelAfter(TimeSpan.FromSeconds(timeout));
+                    var result = await _paramQueriesDictionary[query].Execute(bucketName, cts.Token);
+                    return result;
+                }
             }
             catch (TaskCanceledException)
             {
