@@ -7,7 +7,7 @@ Usage: AWS_ENDPOINT_URL=http://127.0.0.1:PORT python3 stubs/seed.py [REGION]
   AWS/EC2), made of two samples, 100*j+10*k and 100*j+10*k+20 (so the average is 100*j+10*k+10
   and the maximum 100*j+10*k+20). The EC2 queries look back 11 minutes: seed just before use.
 - S3: versioned bucket seed-bucket with docs/ (a folder), a.txt (two versions, 5 then 14
-  bytes) and b.txt (3 bytes); bucket seed-other with one object, c.txt (4 bytes).
+  bytes) and b.txt (3 bytes); bucket seed-other with c.txt (4 bytes) and c.txt.bak (6 bytes).
 Prints each machine's id and name.
 """
 import datetime
@@ -52,3 +52,4 @@ for key, body in [("docs/", b""), ("a.txt", b"first"), ("a.txt", b"second versio
     s3.put_object(Bucket="seed-bucket", Key=key, Body=body)
 s3.create_bucket(Bucket="seed-other")
 s3.put_object(Bucket="seed-other", Key="c.txt", Body=b"cccc")
+s3.put_object(Bucket="seed-other", Key="c.txt.bak", Body=b"cccold")

@@ -70,6 +70,7 @@ public class S3Tests : IDisposable
 		Assert.Equal(new[] { false, true }, versions.Select(v => v.IsLatest));
 		Assert.DoesNotContain(versions, v => v.IsDeleted);
 		Assert.NotEqual(versions[0].Id, versions[1].Id);
+		Assert.Equal(4, Assert.Single(Data<IVersionInfo>(Query("listversions", "seed-other:c.txt"))).Size);
 
 		var info = Assert.Single(Data<IObjectInfo>(Query("objectinfo", "seed-bucket:docs/")));
 		Assert.Equal("docs/", info.Key);
@@ -88,7 +89,7 @@ public class S3Tests : IDisposable
 	public void BucketMetricsComeFromCloudWatch()
 	{
 		Assert.Equal(new[] { 3.0 }, Data<double>(Query("objectsnumber", "seed-bucket")));
-		Assert.Equal(new[] { 1.0 }, Data<double>(Query("objectsnumber", "seed-other")));
+		Assert.Equal(new[] { 2.0 }, Data<double>(Query("objectsnumber", "seed-other")));
 		Assert.True(Assert.Single(Data<double>(Query("bucketsize", "seed-bucket"))) > 0);
 
 		var result = Query("bucketsize", "no-such-bucket");

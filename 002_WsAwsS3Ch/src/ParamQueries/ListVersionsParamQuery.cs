@@ -18,10 +18,11 @@ namespace WsAwsS3Ch.ParamQueries
         {
             using (var client = connection.GetClient())
             {
-                // The key is used as a prefix, so versions of other keys sharing it are included.
+                // The key is used as a prefix, so versions of other keys sharing it are filtered out.
                 var versions = await client.ListVersionsAsync(bucketName, objectKey, cancellationToken);
 
                 result.Data = versions.Versions
+                    .Where(v => v.Key == objectKey)
                     .Select(v => new VersionInfo()
                     {
                         Id = v.VersionId,
