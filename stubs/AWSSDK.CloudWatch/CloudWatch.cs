@@ -54,11 +54,14 @@ namespace Amazon.CloudWatch
 		{
 			var form = new List<KeyValuePair<string, string>>();
 			Add(form, "Namespace", request.Namespace);
+			if (request.NextToken != null)
+				Add(form, "NextToken", request.NextToken);
 
 			var reply = await Send("ListMetrics", form, cancellationToken);
 			return new ListMetricsResponse
 			{
 				HttpStatusCode = reply.Item1,
+				NextToken = reply.Item2.Descendants().FirstOrDefault(e => e.Name.LocalName == "NextToken")?.Value,
 				Metrics = Members(reply.Item2, "Metrics").Select(m => new Model.Metric
 				{
 					MetricName = Text(m, "MetricName"),
@@ -225,11 +228,13 @@ namespace Amazon.CloudWatch.Model
 	public class ListMetricsRequest
 	{
 		public string Namespace { get; set; }
+		public string NextToken { get; set; }
 	}
 
 	public class ListMetricsResponse : AmazonWebServiceResponse
 	{
 		public List<Metric> Metrics { get; set; }
+		public string NextToken { get; set; }
 	}
 
 	public class GetMetricStatisticsRequest

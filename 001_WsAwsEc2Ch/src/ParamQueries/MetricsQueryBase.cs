@@ -54,12 +54,22 @@ namespace WsAwsEc2Ch.ParamQueries
 		{
 			using (var watch = connection.GetCloudWatch())
 			{
-				// Listing all EC2 metrics first lets a missing metric or instance be reported as a
-				// clear error instead of empty data.
+				// Listing all EC2 metrics first, every page of them, lets a missing metric or instance
+				// be reported as a clear error instead of empty data.
 				var allMetrics = await watch.ListMetricsAsync(new ListMetricsRequest
 				{
 					Namespace = Ec2Namespace
 				}, cancellationToken);
+				for (var nextToken = allMetrics.NextToken; !string.IsNullOrEmpty(nextToken);)
+				{
+					var page = await watch.ListMetricsAsync(new ListMetricsRequest
+					{
+						Namespace = Ec2Namespace,
+						NextToken = nextToken
+					}, cancellationToken);
+					allMetrics.Metrics.AddRange(page.Metrics);
+					nextToken = page.NextToken;
+				}
 
 				if (!CheckMetrics(vmName, result, allMetrics))
 					return;

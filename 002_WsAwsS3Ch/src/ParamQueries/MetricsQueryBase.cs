@@ -62,8 +62,14 @@ namespace WsAwsS3Ch.ParamQueries
         {
             using (IAmazonCloudWatch watch = connection.GetCloudWatch())
             {
-                // Only the first page of the metric list is read.
+                // Every page of the metric list is read, so a bucket listed on a later page is found.
                 ListMetricsResponse allMetrics = await watch.ListMetricsAsync(new ListMetricsRequest { Namespace = S3Namespace }, cancellationToken);
+                for (string nextToken = allMetrics.NextToken; !string.IsNullOrEmpty(nextToken);)
+                {
+                    ListMetricsResponse page = await watch.ListMetricsAsync(new ListMetricsRequest { Namespace = S3Namespace, NextToken = nextToken }, cancellationToken);
+                    allMetrics.Metrics.AddRange(page.Metrics);
+                    nextToken = page.NextToken;
+                }
 
                 if (!CheckMetrics(bucketName, result, allMetrics))
                     return;
