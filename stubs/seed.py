@@ -9,8 +9,9 @@ Usage: AWS_ENDPOINT_URL=http://127.0.0.1:PORT python3 stubs/seed.py [REGION]
   Before them come the metrics of 500 machines since removed, so that AWS/EC2's metric list
   spans two pages.
 - S3: versioned bucket seed-bucket with docs/ (a folder), a.txt (two versions, 5 then 14
-  bytes) and b.txt (3 bytes); bucket seed-other with c.txt (4 bytes) and c.txt.bak (6 bytes).
-  AWS/S3 also holds the metrics of 500 buckets since removed, so that its metric list
+  bytes) and b.txt (3 bytes); bucket seed-other with c.txt (4 bytes) and c.txt.bak (6 bytes),
+  and 1000 bytes in StandardIAStorage put into CloudWatch beside moto's own StandardStorage
+  figure. AWS/S3 also holds the metrics of 500 buckets since removed, so that its metric list
   spans two pages.
 Prints each machine's id and name.
 """
@@ -68,3 +69,7 @@ for key, body in [("docs/", b""), ("a.txt", b"first"), ("a.txt", b"second versio
 s3.create_bucket(Bucket="seed-other")
 s3.put_object(Bucket="seed-other", Key="c.txt", Body=b"cccc")
 s3.put_object(Bucket="seed-other", Key="c.txt.bak", Body=b"cccold")
+cloudwatch.put_metric_data(Namespace="AWS/S3", MetricData=[
+    {"MetricName": "BucketSizeBytes", "Unit": "Bytes", "Timestamp": when, "Value": 1000,
+     "Dimensions": [{"Name": "StorageType", "Value": "StandardIAStorage"},
+                    {"Name": "BucketName", "Value": "seed-other"}]}])

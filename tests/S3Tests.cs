@@ -91,6 +91,8 @@ public class S3Tests : IDisposable
 		Assert.Equal(new[] { 3.0 }, Data<double>(Query("objectsnumber", "seed-bucket")));
 		Assert.Equal(new[] { 2.0 }, Data<double>(Query("objectsnumber", "seed-other")));
 		Assert.True(Assert.Single(Data<double>(Query("bucketsize", "seed-bucket"))) > 0);
+		// seed-other has two storage types, so two BucketSizeBytes metrics.
+		Assert.True(Assert.Single(Data<double>(Query("bucketsize", "seed-other"))) > 0);
 
 		var result = Query("bucketsize", "no-such-bucket");
 		Assert.False(result.Success);

@@ -74,8 +74,8 @@ namespace WsAwsS3Ch.ParamQueries
                 if (!CheckMetrics(bucketName, result, allMetrics))
                     return;
 
-                // Includes every dimension of the matching metric, such as storage type, not just
-                // the bucket name.
+                // Includes every dimension of the first matching metric, such as storage type, not
+                // just the bucket name.
                 List<Dimension> dimensions = GetDimensions(allMetrics.Metrics, bucketName);
 
                 var request = new GetMetricStatisticsRequest
@@ -113,7 +113,8 @@ namespace WsAwsS3Ch.ParamQueries
         }
 
         /// <summary>
-        /// All dimensions of metrics with this name whose BucketName dimension matches.
+        /// The dimensions of the first metric with this name whose BucketName dimension matches;
+        /// a bucket with several storage types has one such metric for each.
         /// </summary>
         private List<Dimension> GetDimensions(List<Metric> allMetrics, string bucketName)
         {
@@ -121,8 +122,8 @@ namespace WsAwsS3Ch.ParamQueries
                 allMetrics
                 .Where(m => m.MetricName == MetricName)
                 .Where(m => m.Dimensions.Exists(d => d.Name == @"BucketName" && d.Value == bucketName))
-                .SelectMany(m => m.Dimensions)
-                .ToList();
+                .Select(m => m.Dimensions)
+                .First();
         }
     }
 }
