@@ -54,8 +54,8 @@ namespace WsAwsEc2Ch.ParamQueries
 		{
 			using (var watch = connection.GetCloudWatch())
 			{
-				// Listing all EC2 metrics first, every page of them, lets a missing metric or instance
-				// be reported as a clear error instead of empty data.
+				// Listing all EC2 metrics first lets a missing metric or instance be reported as a
+				// clear error instead of empty data.
 				var allMetrics = await watch.ListMetricsAsync(new ListMetricsRequest
 				{
 					Namespace = Ec2Namespace

@@ -74,8 +74,8 @@ namespace WsAwsS3Ch.ParamQueries
                 if (!CheckMetrics(bucketName, result, allMetrics))
                     return;
 
-                // Includes every dimension of the first matching metric, such as storage type, not
-                // just the bucket name.
+                // Includes every dimension of the matching metric, such as storage type, not just
+                // the bucket name.
                 List<Dimension> dimensions = GetDimensions(allMetrics.Metrics, bucketName);
 
                 var request = new GetMetricStatisticsRequest
