@@ -1,6 +1,3 @@
-using Amazon;
-using System;
-using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 namespace WsAwsS3Ch

@@ -1,4 +1,3 @@
-using Amazon.S3.Model;
 using System.Runtime.InteropServices;
 using System;
 

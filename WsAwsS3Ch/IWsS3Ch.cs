@@ -1,13 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Nito.AsyncEx;
-
-using AWSSDK = Amazon;
-using Amazon.S3;
-using Amazon.S3.Util;
-using Amazon.S3.Model;
-
 namespace WsAwsS3Ch
 {
     /// <summary>

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Amazon;
-using Amazon.CloudWatch.Model;
-using Amazon.S3;
-using Amazon.S3.Model;
 
 namespace WsAwsS3Ch.ParamQueries
 {
