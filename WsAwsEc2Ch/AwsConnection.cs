@@ -241,9 +241,9 @@ namespace WsAwsEc2Ch
 			{
 				var cts = new CancellationTokenSource();
 				cts.CancelAfter(timeout * 1000);
-				var instances = await client.DescribeRegionsAsync(cts.Token);
+				var regions = await client.DescribeRegionsAsync(cts.Token);
 
-				var result = instances.Regions
+				var result = regions.Regions
 					.Select(r => r.RegionName);
 
 				return result.Cast<object>().ToArray();
@@ -257,12 +257,10 @@ namespace WsAwsEc2Ch
 		{
 			// Region listing needs some endpoint, so a fixed one is used regardless of the
 			// connection's region.
-			var result = new AmazonEC2Client(
+			return new AmazonEC2Client(
 				new BasicAWSCredentials(ConnectionProperties.AccessKey, ConnectionProperties.SecretKey),
 				RegionEndpoint.EUWest1
 			);
-
-			return result;
 		}
 
 		/// <summary>

@@ -62,22 +62,22 @@ namespace WsAwsEc2Ch
 					}
 					else
 					{
-						results[query.QueryID] = (new Result
+						results[query.QueryID] = new Result
 						{
 							Success = false,
 							ErrorMessage = "No such host"
-						});
+						};
 					}
 				}
 				catch (Exception e)
 				{
 					// Any failure is stored as a result so the caller polling by id still gets an
 					// answer.
-					results[query.QueryID] = (new Result
+					results[query.QueryID] = new Result
 					{
 						Success = false,
 						ErrorMessage = e.ToString()
-					});
+					};
 				}
 			}
 		}

@@ -43,20 +43,20 @@ namespace WsAwsS3Ch
         /// </summary>
         public Array EnumBuckets(int timeout)
         {
-            var result = DoEnumBuckets(timeout);
+            var task = DoEnumBuckets(timeout);
             try
             {
                 // Wait throws AggregateException on a fault, which the catch below unwraps to the
                 // first inner exception.
-                if (result.Wait(TimeSpan.FromSeconds(timeout)) == true && result.IsCompleted == true)
+                if (task.Wait(TimeSpan.FromSeconds(timeout)) && task.IsCompleted)
                 {
-                    return result.Result;
+                    return task.Result;
                 }
-                if (result.IsFaulted == true)
+                if (task.IsFaulted)
                 {
-                    if (result.Exception != null)
+                    if (task.Exception != null)
                     {
-                        throw result.Exception.InnerExceptions[0];
+                        throw task.Exception.InnerExceptions[0];
                     }
                     throw new InvalidOperationException("VMs enumeration failed due to unknown exception");
                 }
@@ -107,7 +107,7 @@ namespace WsAwsS3Ch
         /// </summary>
         public async Task<IResult> Query(string query, string bucketName, int timeout)
         {
-            if (_paramQueriesDictionary.ContainsKey(query) == false)
+            if (!_paramQueriesDictionary.ContainsKey(query))
                 return new Result { Success = false, ErrorMessage = "Unknown query" };
 
             try
@@ -115,18 +115,16 @@ namespace WsAwsS3Ch
                 using (var cts = new CancellationTokenSource())
                 {
                     cts.CancelAfter(TimeSpan.FromSeconds(timeout));
-                    var result = await _paramQueriesDictionary[query].Execute(bucketName, cts.Token);
-                    return result;
+                    return await _paramQueriesDictionary[query].Execute(bucketName, cts.Token);
                 }
             }
             catch (TaskCanceledException)
             {
-                var result = new Result()
+                return new Result()
                 {
                     Success = false,
                     ErrorMessage = "Query timeouted"
                 };
-                return result;
             }
             catch (Exception e)
             {

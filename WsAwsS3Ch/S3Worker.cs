@@ -90,7 +90,7 @@ namespace WsAwsS3Ch
             ConnectionRecord rec;
             if (_connectionsDictionary.TryGetValue(conProps.Name, out rec))
             {
-                if (conProps.Equals(rec.Connection.ConnectionProperties) == false)
+                if (!conProps.Equals(rec.Connection.ConnectionProperties))
                 {
                     rec.Connection.ConnectionProperties = conProps;
                 }
@@ -99,7 +99,7 @@ namespace WsAwsS3Ch
             {
                 // TryAdd can fail only if another thread added the same name after the lookup
                 // above.
-                if (_connectionsDictionary.TryAdd(conProps.Name, new ConnectionRecord { Connection = new S3Connection(conProps), LastQueryTime = DateTime.Now }) == false)
+                if (!_connectionsDictionary.TryAdd(conProps.Name, new ConnectionRecord { Connection = new S3Connection(conProps), LastQueryTime = DateTime.Now }))
                 {
                     throw new InvalidOperationException("Can not add connection to the pool.");
                 }
